@@ -630,11 +630,9 @@ namespace fenbevan
                     if (input.StartsWith("Repeat") || input.StartsWith("repeat"))
                     {
 
-                        // Split() also keeps the empty token left where "repeat" was removed. For
-                        // "repeat 3" the tokens are "" and "3": "" fails to parse, prints the
-                        // exception and runs the last command once with amount 1, then "3" runs it
-                        // three more times, four runs in all.
-                        string[] amountstring = input.Replace("Repeat", "").Replace("repeat", "").Split();
+                        // Trimmed first, so the space left where "repeat" was removed gives no
+                        // empty token: "repeat 3" runs the last command three times.
+                        string[] amountstring = input.Replace("Repeat", "").Replace("repeat", "").Trim().Split();
                         foreach (string strings in amountstring)
                         {
                             int amount = 1;
@@ -752,7 +750,7 @@ namespace fenbevan
                                         {
                                             try
                                             {
-                                                __state.PrintLine((string)method.Invoke(classt, new object[] { p }));
+                                                __state.PrintLine(method.Invoke(classt, new object[] { p }).ToString());
                                             }
                                             catch (Exception E)
                                             {
