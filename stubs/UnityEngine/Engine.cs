@@ -184,7 +184,7 @@ namespace UnityEngine
 
         // As the engine's runtime does, Assembly.Load("Assembly-CSharp.dll") finds the game's loaded assembly.
         static EngineLoop() => AppDomain.CurrentDomain.AssemblyResolve += (sender, args) =>
-            AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name + ".dll" == args.Name);
+            AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name + ".dll" == new AssemblyName(args.Name).Name);
 
         public static bool CoroutinesRunning => running.Count > 0;
 
