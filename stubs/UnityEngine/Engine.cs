@@ -192,12 +192,12 @@ namespace UnityEngine
         public static void Frame()
         {
             frame++;
-            foreach (MonoBehaviour b in Behaviours().Where(b => b.enabled && !b.started).ToList())
+            foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.enabled && !b.started))
             {
                 b.started = true;
                 b.Send("Start");
             }
-            foreach (MonoBehaviour b in Behaviours().Where(b => b.enabled && b.started).ToList())
+            foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.enabled && b.started).ToList())
             {
                 if (b) b.Send("Update");
             }
@@ -210,8 +210,6 @@ namespace UnityEngine
             Input.EndFrame();
             Time.time += FrameTime;
         }
-
-        private static IEnumerable<MonoBehaviour> Behaviours() => GameObject.all.ToList().SelectMany(g => g.components).OfType<MonoBehaviour>();
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
