@@ -8,11 +8,11 @@ namespace fenbevan.Tests
         [Fact]
         public void HelpListsAndDescribes()
         {
-            string shown = Example.Run("/", "help", "help Math", "help AR", "help repeat");
+            string shown = Example.Run("/", "help", "help Equals", "help Math", "help AR", "help repeat");
             Assert.Contains("| AR <method> (parameters) -- run commands with more than 1 parameter\n| repeat amountoftimes -- run previous command\n| clear", shown);
             Assert.Contains("| cct SpawnInNode   --   How to use", shown);
             Assert.Contains("| cct ToString   --   description was not found", shown);
-            Assert.Contains("> help Math\n| Use operators to modify numbers\n> help AR\n| AR <method>", shown);
+            Assert.Contains("> help Equals\n| description was not found\n> help Math\n| Use operators to modify numbers\n> help AR\n| AR <method>", shown);
             Assert.Contains("> help repeat\n| repeat amountoftimes", shown);
         }
 
@@ -38,9 +38,10 @@ namespace fenbevan.Tests
         [Fact]
         public void ArPassesEachWordAsAParameter()
         {
-            string shown = Example.Run("/", "AR cct ScrPrint a b c", "AR cct ScrPrint a b");
+            string shown = Example.Run("/", "AR cct ScrPrint a b c", "AR cct ScrPrint a b", "AR cct Say hello there", "echo end");
             Assert.Contains("| b a c", shown);
-            Assert.Contains("| System.Reflection.TargetParameterCountException", shown);
+            Assert.Equal(2, shown.Split("| System.Reflection.TargetParameterCountException").Length - 1);
+            Assert.Contains("> echo end", shown);
         }
 
         [Fact]
@@ -65,11 +66,12 @@ namespace fenbevan.Tests
         public void CSharpCallsGameMethods()
         {
             string shown = Example.Run("/", "c# assembly LifeManager ShowDamageSequence 2 2 true",
-                "c# assembly BossBattleSequencer GetSequencerIdForBoss AnglerBoss", "c# assembly LifeManager ShowDamageSequence 2");
+                "c# assembly BossBattleSequencer GetSequencerIdForBoss AnglerBoss",
+                "c# assembly BossBattleSequencer GetSequencerIdForBoss AnglerBoss extra", "c# assembly LifeManager ShowDamageSequence 2");
             Assert.Contains("2 damage toward the player", shown);
             Assert.Contains("| parameters types areSystem.Int32\n| parameters types areSystem.Int32\n| parameters types areSystem.Boolean", shown);
             Assert.Contains("| result is: AnglerBossBattleSequencer", shown);
-            Assert.Contains("| found method of same name with different parameters skipping...", shown);
+            Assert.Equal(2, shown.Split("| found method of same name with different parameters skipping...").Length - 1);
         }
     }
 }

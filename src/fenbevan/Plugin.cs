@@ -126,7 +126,11 @@ namespace fenbevan
 
                 CardInfo card = ScriptableObjectLoader<CardInfo>.AllData.Find(info => info.name == cardname || info.displayedName == cardname);
                 Plugin.Log.LogInfo(card);
-                yield return Singleton<BoardManager>.Instance.CreateCardInSlot(card, test.GetComponent<CardSlot>());
+                // A name that matches no card creates nothing.
+                if (card != null)
+                {
+                    yield return Singleton<BoardManager>.Instance.CreateCardInSlot(card, test.GetComponent<CardSlot>());
+                }
             }
 
             public string HelpKillCard()
@@ -172,10 +176,13 @@ namespace fenbevan
                 CardModificationInfo cardmod = new CardModificationInfo();
                 cardmod.attackAdjustment = int.Parse(attack);
                 cardmod.healthAdjustment = int.Parse(hp);
-                // The ability is matched by internal name or rulebook name. Reached through "AR",
-                // all three arguments must be typed, because Invoke with fewer strings does not
-                // fill in the default values.
-                cardmod.abilities.Add(ScriptableObjectLoader<AbilityInfo>.AllData.Find(info => info.name == ability || info.rulebookName == ability).ability);
+                // The ability is matched by internal name or rulebook name. A name that matches
+                // none, such as the default "None", adds no ability.
+                AbilityInfo abilityInfo = ScriptableObjectLoader<AbilityInfo>.AllData.Find(info => info.name == ability || info.rulebookName == ability);
+                if (abilityInfo != null)
+                {
+                    cardmod.abilities.Add(abilityInfo.ability);
+                }
                 test.GetComponentInChildren<PlayableCard>().Anim.PlayTransformAnimation();
                 test.GetComponentInChildren<PlayableCard>().AddTemporaryMod(cardmod);
             }
@@ -266,7 +273,12 @@ namespace fenbevan
                         nodeData = new CardBattleNodeData();
                     }
 
-                    (nodeData as CardBattleNodeData).difficulty = (SaveManager.SaveFile.currentRun.regionTier * 6) - 1;
+                    // A type word that names none of these leaves a plain NodeData, which neither
+                    // branch below takes.
+                    if (nodeData is CardBattleNodeData)
+                    {
+                        (nodeData as CardBattleNodeData).difficulty = (SaveManager.SaveFile.currentRun.regionTier * 6) - 1;
+                    }
                 }
                 else if (type.ToLowerInvariant().Contains("special"))
                 {
@@ -525,12 +537,11 @@ namespace fenbevan
                                 }
 
                                 List<object> inputs = new List<object>();
-                                for (int x = 0; x < paramsx.Count; x++)
+                                for (int x = 0; x < paramsx.Count && x < methodInfo.GetParameters().Length; x++)
                                 {
                                     var current = paramsx[x];
                                     // Tokens are matched to parameters by position. More tokens
-                                    // than parameters makes this index throw, and fewer are caught
-                                    // by the count check below.
+                                    // or fewer than parameters are caught by the count check below.
                                     Type parametyp = methodInfo.GetParameters()[x].ParameterType;
                                     object value = current;
 
@@ -582,7 +593,7 @@ namespace fenbevan
                                             var getdata = scriptableObjectLoaderType.GetProperty("AllData").GetValue(thenewtypewow);
 
                                             List<object> list = ((IEnumerable)getdata).Cast<object>().ToList();
-                                            value = list.ToList().Find(obj => (obj as DiskCardGame.CardInfo).name == current as string || (obj as DiskCardGame.CardInfo).displayedName == current as string);
+                                            value = list.ToList().Find(obj => (obj as UnityEngine.Object).name == current as string || (obj as DiskCardGame.CardInfo)?.displayedName == current as string);
                                         }
                                     }
 
@@ -590,7 +601,7 @@ namespace fenbevan
 
                                     inputs.Add(value);
                                 }
-                                if (methodInfo.GetParameters().Length == inputs.Count)
+                                if (methodInfo.GetParameters().Length == paramsx.Count)
                                 {
                                     if (!(methodInfo.ReturnType == typeof(IEnumerator) || methodInfo.ReturnType == typeof(void)))
                                     {
@@ -680,11 +691,12 @@ namespace fenbevan
                                         if (input.Split(' ').Contains(method.Name))
                                         {
 
-                                            // The arguments are passed as strings and their count
-                                            // must equal the method's parameter count. Only the
-                                            // non-void branch catches the exception Invoke throws
-                                            // on a mismatch.
+                                            // The arguments are passed as strings, and parameters
+                                            // left out at the end take their default values. Any
+                                            // other count mismatch makes Invoke throw, and each
+                                            // branch prints that exception.
                                             List<string> p = input.Replace(type.Name, "").Replace(method.Name, "").Replace("AR", "").Split(' ').ToList().FindAll(s => s != "");
+                                            object[] args = p.Cast<object>().Concat(method.GetParameters().Skip(p.Count).Where(param => param.IsOptional).Select(param => param.DefaultValue)).ToArray();
                                             object classt = Activator.CreateInstance(type);
                                             var xx = p.ToArray();
                                             for (int i = 0; i < xx.Length; i++)
@@ -696,7 +708,7 @@ namespace fenbevan
                                             {
                                                 try
                                                 {
-                                                    __state.PrintLine(method.Invoke(classt, p.ToArray()).ToString());
+                                                    __state.PrintLine(method.Invoke(classt, args).ToString());
                                                 }
                                                 catch (Exception e)
                                                 {
@@ -706,12 +718,30 @@ namespace fenbevan
                                             else
                                             if (method.ReturnType == typeof(IEnumerator))
                                             {
-                                                yield return method.Invoke(classt, p.ToArray());
+                                                // Invoked inside the try and run outside it, where a
+                                                // yield may stand.
+                                                IEnumerator run = null;
+                                                try
+                                                {
+                                                    run = (IEnumerator)method.Invoke(classt, args);
+                                                }
+                                                catch (Exception e)
+                                                {
+                                                    __state.PrintLine(e.ToString());
+                                                }
+                                                yield return run;
                                             }
                                             else
                                             if (method.ReturnType == typeof(void))
                                             {
-                                                method.Invoke(classt, p.ToArray());
+                                                try
+                                                {
+                                                    method.Invoke(classt, args);
+                                                }
+                                                catch (Exception e)
+                                                {
+                                                    __state.PrintLine(e.ToString());
+                                                }
                                             }
 
                                             ar = true;
@@ -743,7 +773,8 @@ namespace fenbevan
                                     {
                                         // The whole remaining text, leading spaces included, is
                                         // passed as the single argument, so only one-parameter
-                                        // methods fit this path.
+                                        // methods fit this path; for the others the exception
+                                        // Invoke throws is printed.
                                         string p = input.Replace(type.Name, "").Replace(method.Name, "");
                                         object classt = Activator.CreateInstance(type);
                                         if (!(method.ReturnType == typeof(void) || method.ReturnType == typeof(IEnumerator)))
@@ -760,7 +791,16 @@ namespace fenbevan
                                         else
                                         if (method.ReturnType == typeof(IEnumerator))
                                         {
-                                            yield return method.Invoke(classt, new object[] { p });
+                                            IEnumerator run = null;
+                                            try
+                                            {
+                                                run = (IEnumerator)method.Invoke(classt, new object[] { p });
+                                            }
+                                            catch (Exception E)
+                                            {
+                                                __state.PrintLine(E.ToString());
+                                            }
+                                            yield return run;
                                         }
                                         else
                                         if (method.ReturnType == typeof(void))
@@ -837,7 +877,7 @@ namespace fenbevan
                                             if (input.Contains(methodInfo.Name))
                                             {
                                                 object classt = Activator.CreateInstance(type);
-                                                __state.PrintLine((string)type.GetMethod("Help" + methodInfo.Name).Invoke(classt, new object[] { }));
+                                                __state.PrintLine((string)type.GetMethod("Help" + methodInfo.Name)?.Invoke(classt, new object[] { }) ?? "description was not found");
                                             }
                                         }
                                     }
