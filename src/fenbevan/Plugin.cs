@@ -61,11 +61,11 @@ namespace fenbevan
                 // division. After "cct" and "Math" are removed, "3+4*2" gives numbers 3, 4, 2 and
                 // operators "+", "*", and the result is (3+4)*2 = 14. A decimal such as "1.5"
                 // fails int.Parse and throws.
-                string[] numbers = wholestring.Replace(this.GetType().Name, "").Replace("Math", "").Replace(" ", "").Split(char.Parse("+"), char.Parse("-"), char.Parse("/"), char.Parse("*"));
+                string[] numbers = wholestring.Replace(this.GetType().Name, "").Replace("Math", "").Replace(" ", "").Split('+', '-', '/', '*');
                 // Splitting on digits leaves only the operator runs. Two operators written
                 // together form one token such as "+-", which matches no case below and leaves the
                 // running value unchanged.
-                string[] operators = wholestring.Replace(this.GetType().Name, "").Replace("Math", "").Replace(" ", "").Split(new char[] { char.Parse("1"), char.Parse("2"), char.Parse("3"), char.Parse("4"), char.Parse("5"), char.Parse("6"), char.Parse("7"), char.Parse("8"), char.Parse("9"), char.Parse("0") }, StringSplitOptions.RemoveEmptyEntries);
+                string[] operators = wholestring.Replace(this.GetType().Name, "").Replace("Math", "").Replace(" ", "").Split(new char[] { '1', '2', '3', '4', '5', '6', '7', '8', '9', '0' }, StringSplitOptions.RemoveEmptyEntries);
                 foreach (string snumber in numbers)
                 {
                     Plugin.Log.LogInfo("numberz " + number.ToString() + " " + snumber);
@@ -334,7 +334,7 @@ namespace fenbevan
             // it only flips the camera and input state instead.
             if (Input.GetKeyUp(KeyCode.Slash))
             {
-                if (!(bool)UnityEngine.Object.FindObjectOfType<CommandLineInterface>())
+                if (!UnityEngine.Object.FindObjectOfType<CommandLineInterface>())
                 {
                     Log.LogInfo("turned on");
                     StartCoroutine(turnonconsole());
@@ -504,7 +504,7 @@ namespace fenbevan
                             // A method is invoked only when the input contains "assembly", the
                             // type name as a substring and the method name as a whole word. Every
                             // type and overload that matches is tried in turn.
-                            if (input.Contains("assembly") ? (input.Contains(type.Name) && match) : false)
+                            if (input.Contains("assembly") && input.Contains(type.Name) && match)
                             {
                                 foreach (ParameterInfo param in methodInfo.GetParameters())
                                 {
@@ -575,8 +575,7 @@ namespace fenbevan
                                         }
                                         if (parametyp.IsEnum && parametyp != typeof(DiskCardGame.Ability))
                                         {
-                                            var conv = Enum.Parse(parametyp, current);
-                                            value = conv;
+                                            value = Enum.Parse(parametyp, current);
                                         }
                                         // Ability is an enum but is looked up by name or rulebook
                                         // name, which is why the general enum case above excludes
@@ -593,7 +592,7 @@ namespace fenbevan
                                             var getdata = scriptableObjectLoaderType.GetProperty("AllData").GetValue(thenewtypewow);
 
                                             List<object> list = ((IEnumerable)getdata).Cast<object>().ToList();
-                                            value = list.ToList().Find(obj => (obj as UnityEngine.Object).name == current as string || (obj as DiskCardGame.CardInfo)?.displayedName == current as string);
+                                            value = list.Find(obj => (obj as UnityEngine.Object).name == current || (obj as DiskCardGame.CardInfo)?.displayedName == current);
                                         }
                                     }
 
@@ -698,10 +697,8 @@ namespace fenbevan
                                             List<string> p = input.Replace(type.Name, "").Replace(method.Name, "").Replace("AR", "").Split(' ').ToList().FindAll(s => s != "");
                                             object[] args = p.Cast<object>().Concat(method.GetParameters().Skip(p.Count).Where(param => param.IsOptional).Select(param => param.DefaultValue)).ToArray();
                                             object classt = Activator.CreateInstance(type);
-                                            var xx = p.ToArray();
-                                            for (int i = 0; i < xx.Length; i++)
+                                            foreach (string x in p)
                                             {
-                                                var x = xx[i];
                                                 Plugin.Log.LogInfo(x);
                                             }
                                             if (!(method.ReturnType == typeof(void) || method.ReturnType == typeof(IEnumerator)))
@@ -842,9 +839,9 @@ namespace fenbevan
                                         // return null. The resulting exception is caught and
                                         // printed as a missing description, which is what the
                                         // inherited object methods show.
-                                        __state.PrintLine(type.Name + " " + methodInfo.Name + "   --   " + (string)type.GetMethod("Help" + methodInfo.Name).Invoke(classt, new object[] { }));
+                                        __state.PrintLine(type.Name + " " + methodInfo.Name + "   --   " + type.GetMethod("Help" + methodInfo.Name).Invoke(classt, new object[] { }));
                                     }
-                                    catch (Exception E)
+                                    catch (Exception)
                                     {
                                        __state.PrintLine(type.Name + " " + methodInfo.Name + "   --   " + "description was not found");
                                     }
@@ -913,10 +910,7 @@ namespace fenbevan
                             }
                             else if (input == "ls")
                             {
-                                if (__state.currentDir.subDirs == null)
-                                {
-                                }
-                                else
+                                if (__state.currentDir.subDirs != null)
                                 {
                                     foreach (CommandLineInterface.FakeDirectory fakeDirectory in __state.currentDir.subDirs)
                                     {
@@ -956,7 +950,7 @@ namespace fenbevan
                                     {
                                         return __state.keyboardInput.EnteredInput;
                                     });
-                                    __state.keyboardInput.EnterPressed = (Action)Delegate.Combine(__state.keyboardInput.EnterPressed, new Action(__state.OnCommandEntered));
+                                    __state.keyboardInput.EnterPressed += __state.OnCommandEntered;
                                     string text3 = __state.GetOldDataText();
                                     string text4 = "";
                                     // Only the first line is decrypted, and the rest is appended
@@ -1025,7 +1019,7 @@ namespace fenbevan
                                     {
                                         return __state.keyboardInput.EnteredInput;
                                     });
-                                    __state.keyboardInput.EnterPressed = (Action)Delegate.Combine(__state.keyboardInput.EnterPressed, new Action(__state.OnCommandEntered));
+                                    __state.keyboardInput.EnterPressed += __state.OnCommandEntered;
                                     // Both answers only print a line here, and anything else
                                     // prints nothing.
                                     if (__state.keyboardInput.KeyboardInput == "y")
