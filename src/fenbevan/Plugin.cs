@@ -120,16 +120,16 @@ namespace fenbevan
                 yield return new WaitUntil(()=> Plugin.RayCast() != null && Plugin.RayCast().GetComponent<CardSlot>());
                 Plugin.Log.LogInfo("not null");
 
-                var test = Plugin.RayCast();
+                var slot = Plugin.RayCast();
 
-                Plugin.Log.LogInfo(test.gameObject);
+                Plugin.Log.LogInfo(slot.gameObject);
 
                 CardInfo card = ScriptableObjectLoader<CardInfo>.AllData.Find(info => info.name == cardname || info.displayedName == cardname);
                 Plugin.Log.LogInfo(card);
                 // A name that matches no card creates nothing.
                 if (card != null)
                 {
-                    yield return Singleton<BoardManager>.Instance.CreateCardInSlot(card, test.GetComponent<CardSlot>());
+                    yield return Singleton<BoardManager>.Instance.CreateCardInSlot(card, slot.GetComponent<CardSlot>());
                 }
             }
 
@@ -147,12 +147,12 @@ namespace fenbevan
                 yield return new WaitUntil(() => Plugin.RayCast() != null && Plugin.RayCast().GetComponent<CardSlot>() && Plugin.RayCast().GetComponentInChildren<PlayableCard>());
                 Plugin.Log.LogInfo("not null");
 
-                var test = Plugin.RayCast();
+                var slot = Plugin.RayCast();
 
-                Plugin.Log.LogInfo(test.gameObject);
+                Plugin.Log.LogInfo(slot.gameObject);
 
 
-                yield return test.GetComponentInChildren<PlayableCard>().Die(false);
+                yield return slot.GetComponentInChildren<PlayableCard>().Die(false);
             }
 
 
@@ -170,9 +170,9 @@ namespace fenbevan
                 yield return new WaitUntil(() => Plugin.RayCast() != null && Plugin.RayCast().GetComponent<CardSlot>() && Plugin.RayCast().GetComponentInChildren<PlayableCard>());
                 Plugin.Log.LogInfo("not null");
 
-                var test = Plugin.RayCast();
+                var slot = Plugin.RayCast();
 
-                Plugin.Log.LogInfo(test.gameObject);
+                Plugin.Log.LogInfo(slot.gameObject);
                 CardModificationInfo cardmod = new CardModificationInfo();
                 cardmod.attackAdjustment = int.Parse(attack);
                 cardmod.healthAdjustment = int.Parse(hp);
@@ -183,8 +183,8 @@ namespace fenbevan
                 {
                     cardmod.abilities.Add(abilityInfo.ability);
                 }
-                test.GetComponentInChildren<PlayableCard>().Anim.PlayTransformAnimation();
-                test.GetComponentInChildren<PlayableCard>().AddTemporaryMod(cardmod);
+                slot.GetComponentInChildren<PlayableCard>().Anim.PlayTransformAnimation();
+                slot.GetComponentInChildren<PlayableCard>().AddTemporaryMod(cardmod);
             }
 
             public string HelpDealDamage()
@@ -491,8 +491,8 @@ namespace fenbevan
                 yield return new WaitForSeconds(UnityEngine.Random.value * 0.5f);
                 if (input.StartsWith("c#"))
                 {
-                    Assembly assembly2 = Assembly.Load("Assembly-CSharp.dll");
-                    Type[] types = assembly2.GetTypes();
+                    Assembly assembly = Assembly.Load("Assembly-CSharp.dll");
+                    Type[] types = assembly.GetTypes();
                     foreach (Type type in types)
                     {
                         MethodInfo[] methodInfos = type.GetMethods();
@@ -510,29 +510,29 @@ namespace fenbevan
                                 {
                                     __state.PrintLine("parameters types are" + param.ParameterType);
                                 }
-                                object thetype = new object();
+                                object instance = new object();
                                 if (type.IsSubclassOf(typeof(Singleton<>)))
                                 {
-                                    thetype = Activator.CreateInstance(type);
+                                    instance = Activator.CreateInstance(type);
                                 }
                                 else
                                 {
                                     Type SingletonType = typeof(Singleton<>);
                                     Type singletonWithComponentType = SingletonType.MakeGenericType(new Type[] { type });
-                                    var uginstance = Activator.CreateInstance(singletonWithComponentType);
-                                    thetype = singletonWithComponentType.GetProperty("Instance").GetValue(uginstance);
+                                    var singleton = Activator.CreateInstance(singletonWithComponentType);
+                                    instance = singletonWithComponentType.GetProperty("Instance").GetValue(singleton);
                                 }
                                 // Every occurrence of these words is removed, including
                                 // occurrences inside argument text.
-                                string param2 = input.Replace("assembly", "").Replace("c#", "").Replace(type.Name, "").Replace(methodInfo.Name, "");
+                                string arguments = input.Replace("assembly", "").Replace("c#", "").Replace(type.Name, "").Replace(methodInfo.Name, "");
 
                                 List<string> paramsx = new List<string>();
-                                string[] stringArrays = param2.Split(' ');
-                                foreach (string sArray in stringArrays)
+                                string[] words = arguments.Split(' ');
+                                foreach (string word in words)
                                 {
-                                    if (sArray != "" && sArray != " "&& sArray != null)
+                                    if (word != "" && word != " "&& word != null)
                                     {
-                                        paramsx.Add(sArray.Replace(" ", ""));
+                                        paramsx.Add(word.Replace(" ", ""));
                                     }
                                 }
 
@@ -588,10 +588,10 @@ namespace fenbevan
                                         {
                                             Type scriptableObjectLoader = typeof(ScriptableObjectLoader<>);
                                             Type scriptableObjectLoaderType = scriptableObjectLoader.MakeGenericType(new Type[] { parametyp });
-                                            var thenewtypewow = Activator.CreateInstance(scriptableObjectLoaderType);
-                                            var getdata = scriptableObjectLoaderType.GetProperty("AllData").GetValue(thenewtypewow);
+                                            var loader = Activator.CreateInstance(scriptableObjectLoaderType);
+                                            var allData = scriptableObjectLoaderType.GetProperty("AllData").GetValue(loader);
 
-                                            List<object> list = ((IEnumerable)getdata).Cast<object>().ToList();
+                                            List<object> list = ((IEnumerable)allData).Cast<object>().ToList();
                                             value = list.Find(obj => (obj as UnityEngine.Object).name == current || (obj as DiskCardGame.CardInfo)?.displayedName == current);
                                         }
                                     }
@@ -604,19 +604,19 @@ namespace fenbevan
                                 {
                                     if (!(methodInfo.ReturnType == typeof(IEnumerator) || methodInfo.ReturnType == typeof(void)))
                                     {
-                                        __state.PrintLine("result is: " + methodInfo.Invoke(thetype, inputs.ToArray()));
+                                        __state.PrintLine("result is: " + methodInfo.Invoke(instance, inputs.ToArray()));
                                     }
                                     else
                                     if (methodInfo.ReturnType == typeof(IEnumerator))
                                     {
                                         // A coroutine result is run to completion inside this one,
                                         // so the console stays disabled until it ends.
-                                        yield return methodInfo.Invoke(thetype, inputs.ToArray());
+                                        yield return methodInfo.Invoke(instance, inputs.ToArray());
                                     }
                                     else
                                     if (methodInfo.ReturnType == typeof(void))
                                     {
-                                        methodInfo.Invoke(thetype, inputs.ToArray());
+                                        methodInfo.Invoke(instance, inputs.ToArray());
                                     }
                                 }
                                 else
@@ -642,13 +642,13 @@ namespace fenbevan
 
                         // Trimmed first, so the space left where "repeat" was removed gives no
                         // empty token: "repeat 3" runs the last command three times.
-                        string[] amountstring = input.Replace("Repeat", "").Replace("repeat", "").Trim().Split();
-                        foreach (string strings in amountstring)
+                        string[] amountstrings = input.Replace("Repeat", "").Replace("repeat", "").Trim().Split();
+                        foreach (string amountstring in amountstrings)
                         {
                             int amount = 1;
                             try
                             {
-                                amount = int.Parse(strings);
+                                amount = int.Parse(amountstring);
 
 
                             }
@@ -676,9 +676,9 @@ namespace fenbevan
                         {
                             foreach (Type type in allcomands)
                             {
-                                List<string> say = input.Split(' ').ToList();
+                                List<string> words = input.Split(' ').ToList();
 
-                                if (say.Contains(type.Name))
+                                if (words.Contains(type.Name))
                                 {
 
                                     // GetMethods also returns the public methods inherited from
@@ -696,7 +696,7 @@ namespace fenbevan
                                             // branch prints that exception.
                                             List<string> p = input.Replace(type.Name, "").Replace(method.Name, "").Replace("AR", "").Split(' ').ToList().FindAll(s => s != "");
                                             object[] args = p.Cast<object>().Concat(method.GetParameters().Skip(p.Count).Where(param => param.IsOptional).Select(param => param.DefaultValue)).ToArray();
-                                            object classt = Activator.CreateInstance(type);
+                                            object instance = Activator.CreateInstance(type);
                                             foreach (string x in p)
                                             {
                                                 Plugin.Log.LogInfo(x);
@@ -705,7 +705,7 @@ namespace fenbevan
                                             {
                                                 try
                                                 {
-                                                    __state.PrintLine(method.Invoke(classt, args).ToString());
+                                                    __state.PrintLine(method.Invoke(instance, args).ToString());
                                                 }
                                                 catch (Exception e)
                                                 {
@@ -720,7 +720,7 @@ namespace fenbevan
                                                 IEnumerator run = null;
                                                 try
                                                 {
-                                                    run = (IEnumerator)method.Invoke(classt, args);
+                                                    run = (IEnumerator)method.Invoke(instance, args);
                                                 }
                                                 catch (Exception e)
                                                 {
@@ -733,7 +733,7 @@ namespace fenbevan
                                             {
                                                 try
                                                 {
-                                                    method.Invoke(classt, args);
+                                                    method.Invoke(instance, args);
                                                 }
                                                 catch (Exception e)
                                                 {
@@ -754,15 +754,15 @@ namespace fenbevan
                         foreach (Type type in allcomands)
                         {
                             List<string> commands = new List<string>() { type.Name };
-                            List<string> say = new List<string>();
+                            List<string> matched = new List<string>();
                             foreach (string str in input.Split(' '))
                             {
                                 if (commands.Contains(str))
                                 {
-                                    say.Add(str);
+                                    matched.Add(str);
                                 }
                             }
-                            if (say.Contains(type.Name))
+                            if (matched.Contains(type.Name))
                             {
                                 foreach (MethodInfo method in type.GetMethods().ToList().FindAll(info => !info.Name.Contains("Help")))
                                 {
@@ -773,12 +773,12 @@ namespace fenbevan
                                         // methods fit this path; for the others the exception
                                         // Invoke throws is printed.
                                         string p = input.Replace(type.Name, "").Replace(method.Name, "");
-                                        object classt = Activator.CreateInstance(type);
+                                        object instance = Activator.CreateInstance(type);
                                         if (!(method.ReturnType == typeof(void) || method.ReturnType == typeof(IEnumerator)))
                                         {
                                             try
                                             {
-                                                __state.PrintLine(method.Invoke(classt, new object[] { p }).ToString());
+                                                __state.PrintLine(method.Invoke(instance, new object[] { p }).ToString());
                                             }
                                             catch (Exception E)
                                             {
@@ -791,7 +791,7 @@ namespace fenbevan
                                             IEnumerator run = null;
                                             try
                                             {
-                                                run = (IEnumerator)method.Invoke(classt, new object[] { p });
+                                                run = (IEnumerator)method.Invoke(instance, new object[] { p });
                                             }
                                             catch (Exception E)
                                             {
@@ -802,7 +802,7 @@ namespace fenbevan
                                         else
                                         if (method.ReturnType == typeof(void))
                                         {
-                                            method.Invoke(classt, new object[] { p });
+                                            method.Invoke(instance, new object[] { p });
                                         }
                                         ar = true;
                                     }
@@ -832,14 +832,14 @@ namespace fenbevan
                             {
                                 foreach (MethodInfo methodInfo in type.GetMethods().ToList().FindAll(info => !info.Name.Contains("Help")))
                                 {
-                                    object classt = Activator.CreateInstance(type);
+                                    object instance = Activator.CreateInstance(type);
                                     try
                                     {
                                         // A method without a matching Help method makes GetMethod
                                         // return null. The resulting exception is caught and
                                         // printed as a missing description, which is what the
                                         // inherited object methods show.
-                                        __state.PrintLine(type.Name + " " + methodInfo.Name + "   --   " + type.GetMethod("Help" + methodInfo.Name).Invoke(classt, new object[] { }));
+                                        __state.PrintLine(type.Name + " " + methodInfo.Name + "   --   " + type.GetMethod("Help" + methodInfo.Name).Invoke(instance, new object[] { }));
                                     }
                                     catch (Exception)
                                     {
@@ -873,8 +873,8 @@ namespace fenbevan
                                             // prints the Print description.
                                             if (input.Contains(methodInfo.Name))
                                             {
-                                                object classt = Activator.CreateInstance(type);
-                                                __state.PrintLine((string)type.GetMethod("Help" + methodInfo.Name)?.Invoke(classt, new object[] { }) ?? "description was not found");
+                                                object instance = Activator.CreateInstance(type);
+                                                __state.PrintLine((string)type.GetMethod("Help" + methodInfo.Name)?.Invoke(instance, new object[] { }) ?? "description was not found");
                                             }
                                         }
                                     }
@@ -895,8 +895,8 @@ namespace fenbevan
                             }
                             else if (input.StartsWith("cd "))
                             {
-                                string text = input.Replace("cd ", "");
-                                CommandLineInterface.FakeDirectory dirWithName = __state.GetDirWithName(__state.directoryTree, text);
+                                string path = input.Replace("cd ", "");
+                                CommandLineInterface.FakeDirectory dirWithName = __state.GetDirWithName(__state.directoryTree, path);
                                 // Only entries with subDirs count as directories that can be
                                 // entered.
                                 if (dirWithName != null && dirWithName.subDirs != null)
@@ -920,13 +920,13 @@ namespace fenbevan
                             }
                             else if (input.StartsWith("cat ") || input.StartsWith("view ") || input.StartsWith("less ") || input.StartsWith("open "))
                             {
-                                string text2 = input.Replace("cat ", "").Replace("view ", "").Replace("less ", "").Replace("open ", "");
-                                CommandLineInterface.FakeDirectory dirWithName2 = __state.GetDirWithName(__state.directoryTree, text2);
-                                if (dirWithName2 != null && dirWithName2.name == "log.txt")
+                                string path = input.Replace("cat ", "").Replace("view ", "").Replace("less ", "").Replace("open ", "");
+                                CommandLineInterface.FakeDirectory dirWithName = __state.GetDirWithName(__state.directoryTree, path);
+                                if (dirWithName != null && dirWithName.name == "log.txt")
                                 {
                                     __state.PrintLine(__state.GetOldDataText());
                                 }
-                                else if (dirWithName2 != null && dirWithName2.subDirs != null)
+                                else if (dirWithName != null && dirWithName.subDirs != null)
                                 {
                                     __state.PrintLine(Localization.Translate("Not a file."));
                                 }
@@ -951,31 +951,31 @@ namespace fenbevan
                                         return __state.keyboardInput.EnteredInput;
                                     });
                                     __state.keyboardInput.EnterPressed += __state.OnCommandEntered;
-                                    string text3 = __state.GetOldDataText();
-                                    string text4 = "";
+                                    string encrypted = __state.GetOldDataText();
+                                    string rest = "";
                                     // Only the first line is decrypted, and the rest is appended
-                                    // unchanged. For "abc\ndef", text3 is "abc" and text4 is
+                                    // unchanged. For "abc\ndef", encrypted is "abc" and rest is
                                     // "\ndef".
-                                    if (text3.Contains("\n"))
+                                    if (encrypted.Contains("\n"))
                                     {
-                                        int num = text3.IndexOf("\n");
-                                        text4 = text3.Substring(num, text3.Length - num);
-                                        text3 = text3.Substring(0, num);
+                                        int newline = encrypted.IndexOf("\n");
+                                        rest = encrypted.Substring(newline, encrypted.Length - newline);
+                                        encrypted = encrypted.Substring(0, newline);
                                     }
-                                    string str3 = SimpleCryptoUtil.Decrypt(text3, __state.keyboardInput.KeyboardInput);
-                                    __state.currentOldDataText = str3 + text4;
+                                    string decrypted = SimpleCryptoUtil.Decrypt(encrypted, __state.keyboardInput.KeyboardInput);
+                                    __state.currentOldDataText = decrypted + rest;
                                     using (StringReader stringReader = new StringReader(__state.currentOldDataText))
                                     {
-                                        string text5 = string.Empty;
+                                        string line = string.Empty;
                                         do
                                         {
-                                            text5 = stringReader.ReadLine();
-                                            if (text5 != null)
+                                            line = stringReader.ReadLine();
+                                            if (line != null)
                                             {
-                                                __state.PrintLine(text5);
+                                                __state.PrintLine(line);
                                             }
                                         }
-                                        while (text5 != null);
+                                        while (line != null);
                                     }
                                     __state.keyboardInput.Reset();
                                 }
@@ -990,14 +990,14 @@ namespace fenbevan
                             }
                             else if (input.StartsWith("rm "))
                             {
-                                string str = input.Replace("rm ", "");
-                                if (str.ToLowerInvariant().Contains("inscryption"))
+                                string path = input.Replace("rm ", "");
+                                if (path.ToLowerInvariant().Contains("inscryption"))
                                 {
                                     // Any path containing "inscryption" in any letter case closes
                                     // the application.
                                     Application.Quit();
                                 }
-                                else if (str.ToLowerInvariant() == "old_data")
+                                else if (path.ToLowerInvariant() == "old_data")
                                 {
                                     if (!__state.didSpookyRmMessage)
                                     {
@@ -1010,7 +1010,7 @@ namespace fenbevan
                                     __state.didSpookyRmMessage = true;
                                     __state.PrintLine(Localization.Translate("You cannot do that."));
                                 }
-                                else if (str.ToLowerInvariant() == "savedata")
+                                else if (path.ToLowerInvariant() == "savedata")
                                 {
                                     __state.PrintLine(Localization.Translate("Really delete all save data? (y/n)"));
                                     __state.keyboardInput.enabled = true;
@@ -1032,13 +1032,13 @@ namespace fenbevan
                                     }
                                     __state.keyboardInput.Reset();
                                 }
-                                else if (__state.GetDirWithName(__state.directoryTree, str) != null)
+                                else if (__state.GetDirWithName(__state.directoryTree, path) != null)
                                 {
-                                    CommandLineInterface.FakeDirectory dirWithName3 = __state.GetDirWithName(__state.directoryTree, str);
+                                    CommandLineInterface.FakeDirectory dirWithName = __state.GetDirWithName(__state.directoryTree, path);
                                     // The entry stays in the tree under a new name, and with
                                     // subDirs null it can no longer be entered or listed.
-                                    dirWithName3.name = "<DELETED>";
-                                    dirWithName3.subDirs = null;
+                                    dirWithName.name = "<DELETED>";
+                                    dirWithName.subDirs = null;
                                 }
                                 else
                                 {
