@@ -388,7 +388,7 @@ namespace fenbevan
         public static bool blockinputs = true;
 
         [HarmonyPatch(typeof(InputButtons), nameof(InputButtons.GetButton))]
-        public class patchtheblockinput1
+        public class patchthegetbutton
         {
             /// <summary>
             /// Returning false skips InputButtons.GetButton; returning true lets it run unchanged.
@@ -404,7 +404,7 @@ namespace fenbevan
         }
 
         [HarmonyPatch(typeof(InputButtons), nameof(InputButtons.GetButtonDown))]
-        public class patchtheblockinput2
+        public class patchthegetbuttondown
         {
             static bool Prefix(Button button)
             {
@@ -417,7 +417,7 @@ namespace fenbevan
         }
 
         [HarmonyPatch(typeof(InputButtons), nameof(InputButtons.GetButtonUp))]
-        public class patchtheblockinput3
+        public class patchthegetbuttonup
         {
             static bool Prefix(Button button)
             {
@@ -430,7 +430,7 @@ namespace fenbevan
         }
 
         [HarmonyPatch(typeof(InputButtons), nameof(InputButtons.GetButtonRepeating))]
-        public class patchtheblockinput4
+        public class patchthegetbuttonrepeating
         {
             static bool Prefix(Button button)
             {
@@ -443,7 +443,7 @@ namespace fenbevan
         }
 
         [HarmonyPatch(typeof(InputButtons), nameof(InputButtons.GetAxis))]
-        public class patchtheblockinput5
+        public class patchthegetaxis
         {
             static bool Prefix(Button axis)
             {
